@@ -88,7 +88,7 @@ namespace CalbeVel.InfoSources.Base
         {
             // Negative indexes throw before any Entry is created, so no bookmark is registered for
             // them.
-            if(entryIndex < 0 || entryIndex > List.Count)
+            if(entryIndex < 0 || entryIndex >= List.Count)
                 throw new ArgumentOutOfRangeException(string.Format("Invalid entry index: {0}", entryIndex));
             base.BeginEdit(new Entry(this, entryIndex));
         }
@@ -151,10 +151,10 @@ namespace CalbeVel.InfoSources.Base
         protected override void FireAfterEntryChange(object obj, IInfoEntry entry, IEnumerable<InfoField> changedFields)
         {
             Entry e = (Entry)entry;
-            // After its first change, the empty entry is appended to the list and takes the index
-            // List.Add returns. From then on it unwraps to the list element.
+            // After its first change, the empty entry's new object is appended to the list and the
+            // entry takes the index List.Add returns. From then on it unwraps to the list element.
             if(e.ListIndex == Entry.EMPTY_ENTRY_INDEX)
-                e.ListIndex = List.Add(e);
+                e.ListIndex = List.Add(obj);
             base.FireAfterEntryChange(obj, entry, changedFields);
         }
 
@@ -376,6 +376,7 @@ namespace CalbeVel.InfoSources.Base
                         list.Add(new Entry(owner, srcIndex));
                         ++dstIndex;
                     }
+                    count = list.Count;
 
                     if(hasSorts)
                     {

@@ -7,8 +7,6 @@ using System.Runtime.Serialization;
 
 namespace CalbeVel.InfoSources.Base
 {
-    [TypeConverter(typeof(ExpandablePolymorphTypeConvertor))]
-    [Serializable]
     public abstract partial class BaseDataType : IDataType, ISerializable
     {
         public enum PersistenceType

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
@@ -14,7 +15,7 @@ using CalbeVel.Core;
 
 namespace CalbeVel.InfoSources.Base
 {
-	[ DesignerSerializer( typeof(InfoSourceRootCodeDomSerializer), typeof(System.ComponentModel.Design.Serialization.TypeCodeDomSerializer) )]
+	[ DesignerSerializer( typeof(BaseRootCodeDomSerializer), typeof(System.ComponentModel.Design.Serialization.TypeCodeDomSerializer) )]
 	[ ToolboxItem(false) ]
 	[ DesignTimeVisible(false) ]
 	[ Designer( typeof( InfoSourceDesigner ), typeof(System.ComponentModel.Design.IRootDesigner) ) ]

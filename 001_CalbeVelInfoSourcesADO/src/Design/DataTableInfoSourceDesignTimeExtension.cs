@@ -25,7 +25,7 @@ namespace CalbeVel.InfoSources.ADO.Design
 			public AutogenerateFieldsAction(DataTableInfoSourceDesignTimeExtension owner) : base(owner)
 			{
 				this.Caption="Fill by table scheme";
-				this.Target=InfoSourceDesignTimeActionTarget.Item;
+				this.Target=InfoSourceDesignTimeActionTarget.Fields;
 			}
 			
 			public override void Execute()
@@ -52,11 +52,11 @@ namespace CalbeVel.InfoSources.ADO.Design
 					// type still gets a field but its kind stays at the default, and debug builds
 					// assert.
 					if (dataType.Equals(typeof(DateTime)))
-						field.DataTypeKind = BaseDataType.Type.Date;
+						field.DataTypeKind = BaseDataType.Type.DateTime;
 					else if (dataType.Equals(typeof(bool)))
 						field.DataTypeKind = BaseDataType.Type.Boolean;
 					else if (dataType.Equals(typeof(double)))
-						field.DataTypeKind = BaseDataType.Type.Double;
+						field.DataTypeKind = BaseDataType.Type.Float;
 					else if (dataType.Equals(typeof(int)))
 						field.DataTypeKind = BaseDataType.Type.Integer;
 					else if (dataType.Equals(typeof(string)))
