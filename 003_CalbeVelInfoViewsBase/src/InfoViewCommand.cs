@@ -57,9 +57,9 @@ namespace CalbeVel.InfoViews.Base {
 			// The icon size passes through unchanged. Only the style depends on the disabled and
 			// highlighted flags.
 			if (disabled)
-				if (highlighted) args.Style = IconStyle.InDisabledSelection; else args.Style = IconStyle.Disabled;
+				if (highlighted) args.Style = IconStyle.DisabledSelected; else args.Style = IconStyle.Disabled;
 			else
-				if (highlighted) args.Style = IconStyle.Disabled; else args.Style = IconStyle.Standard;
+				if (highlighted) args.Style = IconStyle.Disabled; else args.Style = IconStyle.Normal;
 			var ret = command.GetIcon(args);
 			return ret;
 		}

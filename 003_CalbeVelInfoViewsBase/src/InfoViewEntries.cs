@@ -10,7 +10,7 @@ namespace CalbeVel.InfoViews.Base {
 	/// Read-only bindable view over IInfoEntries: entries are fetched lazily, sorting is passed to
 	/// the source by refetching, and every change is reported as a full Reset.
 	/// </summary>
-	class InfoViewEntries : IBindingListView, ISupportInitializeNotification, IDisposable {
+	class InfoViewEntries : IBindingListView, ICancelAddNew, ITypedList, ISupportInitializeNotification, IDisposable {
 		InfoViewSource owner;
 		IInfoEntries entries;
 		bool endingEdit;

@@ -394,7 +394,7 @@ namespace CalbeVel.InfoViews.Base
 						if (res != null) return res;
 					}
 				}
-				if (findInParent) return parent.RecursiveFindInfoSource(name, this, true);
+				if (findInParent && parent != null) return parent.RecursiveFindInfoSource(name, this, true);
 				else return null;
 			}
 		}
