@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using CalbeVel.InfoViews.Base;
 
 namespace CalbeVel.InfoViews.WPF
@@ -63,7 +63,7 @@ namespace CalbeVel.InfoViews.WPF
 				System.Windows.Data.Binding widthBinding = new System.Windows.Data.Binding("VisualSettings.DataGridColumnWidth");
 				widthBinding.Source = field;
 				widthBinding.Mode = System.Windows.Data.BindingMode.TwoWay;
-				System.Windows.Data.BindingOperations.SetBinding(col, Microsoft.Windows.Controls.DataGridColumn.WidthProperty, widthBinding);
+				System.Windows.Data.BindingOperations.SetBinding(col, System.Windows.Controls.DataGridColumn.WidthProperty, widthBinding);
 			}
 		}
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using C = System.Collections;
 using System.Windows.Data;
 using System;
-using System.Windows.Controls.DataVisualization.Charting;
 using System.Globalization;
 
 using CalbeVel.InfoViews.Base;

@@ -247,7 +247,7 @@ namespace CalbeVel.InfoViews.WPF
 		public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
 			InfoViewEntryField field = (InfoViewEntryField)parameter;
-			InfoFieldEnumItemDefinition item = field.GetEnumItemByValue(value);
+			CalbeVel.Core.InfoFieldEnumItem item = field.GetEnumItemByValue(value);
 			// Throws if the value has no matching enum item, since the item is used without a null
 			// check.
 			return item.Title;

@@ -168,8 +168,8 @@ namespace CalbeVel.InfoViews.WPF
 
 				// TwoWay, so column widths and order changed by the user are written back to the
 				// field.
-				BindingOperations.SetBinding(col, Microsoft.Windows.Controls.DataGridColumn.WidthProperty, new Binding("VisualSettings.DataGridColumnWidth") { Source = field, Mode = BindingMode.TwoWay });
-				BindingOperations.SetBinding(col, Microsoft.Windows.Controls.DataGridColumn.DisplayIndexProperty, new Binding("Order") { Source = field, Mode = BindingMode.TwoWay });
+				BindingOperations.SetBinding(col, System.Windows.Controls.DataGridColumn.WidthProperty, new Binding("VisualSettings.DataGridColumnWidth") { Source = field, Mode = BindingMode.TwoWay });
+				BindingOperations.SetBinding(col, System.Windows.Controls.DataGridColumn.DisplayIndexProperty, new Binding("Order") { Source = field, Mode = BindingMode.TwoWay });
 			}
 		}
 

@@ -1,7 +1,7 @@
 using CalbeVel.InfoViews.Base;
 using System.ComponentModel;
 using System.Windows;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 
 namespace CalbeVel.InfoViews.WPF.Settings
 {
@@ -27,7 +27,7 @@ namespace CalbeVel.InfoViews.WPF.Settings
             // Stored as a plain double, so the panel width is always restored as a pixel
             // GridLength.
             RegisterGridLengthProp("SourceListPanelWidth", 200);
-            RegisterDataGridLengthProp("DataGridColumnWidth", Microsoft.Windows.Controls.DataGridLength.Auto);
+            RegisterDataGridLengthProp("DataGridColumnWidth", System.Windows.Controls.DataGridLength.Auto);
             RegisterProp<double>("MainWindowHeight", 400);
             RegisterProp<double>("MainWindowWidth", 700);
             RegisterEnumProp<WindowState>("MainWindowState", WindowState.Normal);
@@ -68,7 +68,7 @@ namespace CalbeVel.InfoViews.WPF.Settings
             properties.Add(d);
         }
 
-        protected static void RegisterDataGridLengthProp(string name, Microsoft.Windows.Controls.DataGridLength defValue)
+        protected static void RegisterDataGridLengthProp(string name, System.Windows.Controls.DataGridLength defValue)
         {
             DataGridLengthSettingPropertyDescriptor d = new DataGridLengthSettingPropertyDescriptor(name, defValue);
             properties.Add(d);
@@ -121,12 +121,12 @@ namespace CalbeVel.InfoViews.WPF.Settings
     {
         private static readonly System.ComponentModel.DoubleConverter doubleConverter = new System.ComponentModel.DoubleConverter();
 
-        public DataGridLengthSettingPropertyDescriptor(string name, Microsoft.Windows.Controls.DataGridLength defValue)
-            : base(name, typeof(Microsoft.Windows.Controls.DataGridLength), defValue) { }
+        public DataGridLengthSettingPropertyDescriptor(string name, System.Windows.Controls.DataGridLength defValue)
+            : base(name, typeof(System.Windows.Controls.DataGridLength), defValue) { }
 
         public override object ConvertToDb(object value)
         {
-            Microsoft.Windows.Controls.DataGridLength v = (Microsoft.Windows.Controls.DataGridLength)value;
+            System.Windows.Controls.DataGridLength v = (System.Windows.Controls.DataGridLength)value;
             // Only Auto is kept by name; other unit types lose their unit and keep just the
             // number.
             switch (v.UnitType)
@@ -143,7 +143,7 @@ namespace CalbeVel.InfoViews.WPF.Settings
             string s = (string)value;
             switch (s)
             {
-                case "Auto": return Microsoft.Windows.Controls.DataGridLength.Auto;
+                case "Auto": return System.Windows.Controls.DataGridLength.Auto;
             }
             // DoubleConverter parses with the invariant culture, which does not always match the
             // culture used when saving.

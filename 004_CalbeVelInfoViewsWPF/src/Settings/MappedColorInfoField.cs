@@ -204,7 +204,7 @@ namespace CalbeVel.InfoViews.WPF.Settings
       {
          // The data type stays UNDEFINED; the choice list and the string conversion below set what
          // the field accepts.
-         base.DataTypeKind = BaseDataType.Type.UNDEFINED;
+         base.DataTypeKind = BaseDataType.Type.None;
 
          // Each instance subscribes its own handler, but all handlers return the shared static
          // list.

@@ -3,10 +3,8 @@ using System.Reflection;
 using System.Collections.Generic;
 using CalbeVel.Core;
 using CalbeVel.InfoViews.Base;
-using CalbeVel.InfoViews.Base.Settings;
 using System.Windows;
 using System.Windows.Media;
-using CalbeVel.Core.MemberExtenders;
 using System.ComponentModel;
 using CalbeVel.InfoSources.Base;
 
@@ -78,7 +76,7 @@ namespace CalbeVel.InfoViews.WPF.Settings
 
         private void Init()
         {
-            base.DataTypeKind = BaseDataType.Type.Enum;
+            base.DataTypeKind = BaseDataType.Type.None;
             base.OnGetEnumValues 
                 += new OnGetInfoFieldEnumValues(MappedMainFrameStyleField_OnGetEnumValues);
             base.IsEnum = true;
