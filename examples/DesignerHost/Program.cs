@@ -28,7 +28,10 @@ namespace DesignerHost
 				source.Title = source.DataTable.TableName;
 
 				PropertyGrid grid = new PropertyGrid { Dock = DockStyle.Fill };
-				design.Selection.SelectionChanged += ( s, e ) => grid.SelectedObject = design.Selection.PrimarySelection;
+				// In an IDE the designed source is the root component; here the surface's UserControl
+				// root stands for it.
+				design.Selection.SelectionChanged += ( s, e ) =>
+					grid.SelectedObject = design.Selection.PrimarySelection == design.Host.RootComponent ? source : design.Selection.PrimarySelection;
 				InfoSourceDesignerControl tree = new InfoSourceDesignerControl { Dock = DockStyle.Fill };
 				tree.Designer = design.Host.GetDesigner( source );
 
