@@ -58,20 +58,11 @@ namespace CalbeVel.InfoViews.Base
 		}
 
 		/// <summary>
-		/// The System.Type of the values as they reach the view.
+		/// The System.Type of the values as they reach the view: the one their traits carry.
 		/// </summary>
 		public Type EffectiveType
 		{
-			get
-			{
-				IDataType type = Type;
-				if( type is IIntDataDesc ) return typeof( int );
-				if( type is IFloatDataDesc ) return typeof( double );
-				if( type is IBoolDataDesc ) return typeof( bool );
-				if( type is IDateTimeDataDesc ) return typeof( DateTime );
-				if( type is IStringDataDesc ) return typeof( string );
-				return typeof( object );
-			}
+			get { return FieldDataPacker.TraitsOf( Type ).Type; }
 		}
 
 		public Type DisplayType { get { return EffectiveType; } }
