@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using CalbeVel.Core;
 
 namespace CalbeVel.InfoViews.Base
@@ -20,6 +21,7 @@ namespace CalbeVel.InfoViews.Base
 			this.owner = owner;
 			this.record = record;
 			owner.OnEverythingRefreshed += SourceRefreshed;
+			record.PropertyChanged += RecordPropertyChanged;
 		}
 
 		public InfoViewSource Owner { get { return owner; } }
@@ -82,11 +84,24 @@ namespace CalbeVel.InfoViews.Base
 		}
 
 		/// <summary>
-		/// Stops listening to the source. The record stays with whoever handed it out.
+		/// Tells the handed-out field of that name that its value changed: a set value, or one
+		/// dropped by CancelEdit.
+		/// </summary>
+		private void RecordPropertyChanged( object sender, PropertyChangedEventArgs e )
+		{
+			if( ungroupped != null )
+				foreach( InfoViewEntryField field in ungroupped )
+					if( field.Name == e.PropertyName )
+						field.FireValuePropertyChanged();
+		}
+
+		/// <summary>
+		/// Stops listening to the source and the record. The record stays with whoever handed it out.
 		/// </summary>
 		public void Dispose()
 		{
 			owner.OnEverythingRefreshed -= SourceRefreshed;
+			record.PropertyChanged -= RecordPropertyChanged;
 			if( ungroupped != null )
 				foreach( InfoViewEntryField field in ungroupped )
 					field.Dispose();

@@ -135,6 +135,23 @@ namespace CalbeVel.Tests.Views
 		}
 
 		[Fact]
+		public void EntryFieldsTellTheirBindingsOfSetAndCancelledValues()
+		{
+			ViewFixture fx = new ViewFixture();
+			InfoViewEntry entry = fx.View.GetFirstEntry();
+			InfoViewEntryField name = entry.UngrouppedEditableFields.Single( f => f.Name == "Name" );
+			int told = 0;
+			name.PropertyChanged += ( s, e ) => { if( e.PropertyName == "Value" ) ++told; };
+			Assert.Equal( "Ann", name.Value );
+			entry.BeginEdit();
+			name.Value = "Anna";
+			Assert.Equal( 1, told );
+			entry.CancelEdit();
+			Assert.Equal( 2, told );
+			Assert.Equal( "Ann", name.Value );
+		}
+
+		[Fact]
 		public void DisplayValuesComeThroughTheReferencedSource()
 		{
 			ViewFixture fx = new ViewFixture();
