@@ -51,6 +51,13 @@ namespace CalbeVel.InfoViews.WPF
 
 		void ShowFrame()
 		{
+			// The old frame's SourceFrame lets go of its source, so it stops opening edit windows.
+			ExplorerFrame explorer = frameHost.Content as ExplorerFrame;
+			if( explorer != null )
+				explorer.sourceFrame.DataContext = null;
+			MenuTabsFrame menuTabs = frameHost.Content as MenuTabsFrame;
+			if( menuTabs != null )
+				menuTabs.tabs.Items.Clear();
 			MainFrameStyle style = (MainFrameStyle)rootView.VisualSettings.GetValue( Accessor.MAIN_FRAME_STYLE_KEY );
 			if( style == MainFrameStyle.MenuTabs )
 				frameHost.Content = new MenuTabsFrame( rootView );
