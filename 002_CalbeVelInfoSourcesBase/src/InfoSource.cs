@@ -421,7 +421,7 @@ namespace CalbeVel.InfoSources.Base
 		internal static IEnumerator<object> GetDefaultFieldDataValues( IEnumerable<InfoField> fields )
 		{
 			foreach( InfoField field in fields )
-				yield return field.DataTypeParams.GetDefaultValue();
+				yield return field.DataTypeParams == null ? null : field.DataTypeParams.GetDefaultValue();
 		}
 
 		internal IList<InfoField> FieldNameArrayToFields( string[] fieldNames )

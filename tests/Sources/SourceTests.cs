@@ -110,6 +110,19 @@ namespace CalbeVel.Tests.Sources
 			Assert.Equal( new[] { "create", "refresh entry" }, rec.Log );
 		}
 
+		[Fact]
+		public void NewEntryWithoutAnObjectReadsTheDefaults()
+		{
+			ObjectListInfoSource source = new ObjectListInfoSource();
+			source.OnGetList += ( s, a ) => a.List = new List<Person>();
+			Fixture.Field( source, "Age", "Age", new IntDataType( "" ) );
+			Fixture.Field( source, "Tag", "Tag", null );
+			IInfoEntry created = null;
+			( (IInfoSource)source ).SetCallbacks( new InfoSourceSetCallbacksArgs { Action = SourceSetCallbacksActionKind.Add, Callbacks = new CreateCatcher( e => created = e ) } );
+			source.BeginCreate();
+			Assert.Equal( new object[] { 0, null }, Fixture.Read( source, created, "Age", "Tag" ) );
+		}
+
 		class CreateCatcher : IInfoSourceCallbacks
 		{
 			readonly Action<IInfoEntry> onCreate;
