@@ -109,6 +109,18 @@ namespace CalbeVel.Tests.Design
 		}
 
 		[Fact]
+		public void AfterRemovingTheSelectedSourceAnAddedCommandComesOnce()
+		{
+			AddSource( root );
+			Press( control, "lnkRemove_LinkClicked" );
+			Tree.SelectedNode = Tree.Nodes[0];
+			InfoCommand command = (InfoCommand)design.Host.CreateComponent( typeof( InfoCommand ) );
+			InfoSourceOwnedListDesignerControl commands = Get<InfoSourceOwnedListDesignerControl>( Get<InfoSourceContentsDesignerControl>( control, "contentsDesignerControl" ), "ctrlCommandsDesigner" );
+			Assert.Same( command, root.Commands.Single() );
+			Assert.Single( Get<ListView>( commands, "lvItems" ).Items );
+		}
+
+		[Fact]
 		public void MovesKeepTreeNestedSourcesAndOrdersInStep()
 		{
 			InfoSource a = AddSource( root ), b = AddSource( root ), c = AddSource( root );

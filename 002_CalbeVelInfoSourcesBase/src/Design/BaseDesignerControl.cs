@@ -23,22 +23,23 @@ namespace CalbeVel.InfoSources.Base.Design
             {
                 if(designer == value)
                     return;
-                // ChangeService resolves through the current designer's site. Handlers must be
-                // detached before the assignment, or the old service keeps them.
-                if(ChangeService != null)
+                // Handlers are detached from the service they were attached to: the old
+                // designer's component may already have lost its site, and the service with it.
+                if(hookedChangeService != null)
                 {
-                    ChangeService.ComponentChanged -= OnAComponentChanged;
-                    ChangeService.ComponentRename -= OnAComponentRename;
-                    ChangeService.ComponentAdded -= OnComponentAdded;
-                    ChangeService.ComponentRemoved -= OnComponentRemoved;
+                    hookedChangeService.ComponentChanged -= OnAComponentChanged;
+                    hookedChangeService.ComponentRename -= OnAComponentRename;
+                    hookedChangeService.ComponentAdded -= OnComponentAdded;
+                    hookedChangeService.ComponentRemoved -= OnComponentRemoved;
                 }
                 designer = value;
-                if(ChangeService != null)
+                hookedChangeService = ChangeService;
+                if(hookedChangeService != null)
                 {
-                    ChangeService.ComponentChanged += OnAComponentChanged;
-                    ChangeService.ComponentRename += OnAComponentRename;
-                    ChangeService.ComponentAdded += OnComponentAdded;
-                    ChangeService.ComponentRemoved += OnComponentRemoved;
+                    hookedChangeService.ComponentChanged += OnAComponentChanged;
+                    hookedChangeService.ComponentRename += OnAComponentRename;
+                    hookedChangeService.ComponentAdded += OnComponentAdded;
+                    hookedChangeService.ComponentRemoved += OnComponentRemoved;
                 }
                 // Runs on every real change, including a change to null.
                 Rebuild();
@@ -218,6 +219,7 @@ namespace CalbeVel.InfoSources.Base.Design
 
         protected SplitContainer splitHorizontal;
         private IDesigner designer;
+        private IComponentChangeService hookedChangeService;
         private IContainer components = null;
 
         #region Mouse event handling
