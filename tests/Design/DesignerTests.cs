@@ -100,12 +100,15 @@ namespace CalbeVel.Tests.Design
 			Assert.Same( b, a.NestedSources.Single() );
 			Assert.Same( root, a.Owner );
 			Assert.Equal( "this(objectListInfoSource1(objectListInfoSource2))", Shape( Tree.Nodes[0] ) );
+			AddSource( root );
+			// A new source takes the next free Order among its siblings.
+			Assert.Equal( "(objectListInfoSource1(objectListInfoSource2),objectListInfoSource3)", Shape( (InfoSource)root ).Substring( root.Name.Length ) );
 
 			Tree.SelectedNode = Find( Tree.Nodes, b );
 			Press( control, "lnkRemove_LinkClicked" );
 			Assert.Empty( a.NestedSources );
 			Assert.Null( b.Site );
-			Assert.Equal( "this(objectListInfoSource1)", Shape( Tree.Nodes[0] ) );
+			Assert.Equal( "this(objectListInfoSource1,objectListInfoSource3)", Shape( Tree.Nodes[0] ) );
 		}
 
 		[Fact]

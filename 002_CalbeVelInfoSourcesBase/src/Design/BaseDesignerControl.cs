@@ -240,6 +240,12 @@ namespace CalbeVel.InfoSources.Base.Design
             strip.Items.Clear();
 
             ITypeDiscoveryService srv = GetService<ITypeDiscoveryService>();
+            // Without a designer or the host's type discovery there is nothing to offer.
+            if(srv == null)
+            {
+                e.Cancel = true;
+                return;
+            }
             foreach(Type t in srv.GetTypes((Type)strip.Tag, false))
             {
                 // Only concrete, non-generic types can be created.

@@ -165,8 +165,8 @@ namespace CalbeVel.InfoSources.Base.Design
 
 
         /// <summary>
-        /// A new source is nested under the selected node, or under the root if nothing is
-        /// selected, and then it becomes the selection.
+        /// A new source is nested last under the selected node, or under the root if nothing is
+        /// selected, with the next free Order, and then it becomes the selection.
         /// </summary>
         protected override void OnComponentAdded(object sender, ComponentEventArgs e)
         {
@@ -175,6 +175,7 @@ namespace CalbeVel.InfoSources.Base.Design
             {
                 TreeNode parent = tvSources.SelectedNode;
                 if (parent == null) parent = RootSourceNode;
+                source.Order = ((InfoSource)parent.Tag).NestedSources.Count;
                 ((InfoSource)parent.Tag).NestedSources.Add(source);
                 TreeNode nn = new TreeNode();
                 ResetItem(nn, source);
