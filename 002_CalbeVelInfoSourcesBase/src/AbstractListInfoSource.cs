@@ -112,7 +112,7 @@ namespace CalbeVel.InfoSources.Base
 
         /// <summary>
         /// Weak references, so a bookmark does not keep its entry alive. Each Entry removes its own
-        /// node on Dispose.
+        /// node on Dispose; nodes of entries collected undisposed are swept as new entries come.
         /// </summary>
         protected LinkedList<WeakReference> ActiveBookmarks
         {
@@ -203,8 +203,21 @@ namespace CalbeVel.InfoSources.Base
             {
                 this.owner = owner;
                 this.index = index;
+                // Entries dropped without Dispose leave nodes whose entry is gone; those are swept
+                // out whenever the list has doubled since the last sweep.
+                LinkedList<WeakReference> marks = owner.ActiveBookmarks;
+                if(marks.Count >= owner.bookmarksSweepAt)
+                {
+                    for(LinkedListNode<WeakReference> n = marks.First, next; n != null; n = next)
+                    {
+                        next = n.Next;
+                        if(!n.Value.IsAlive)
+                            marks.Remove(n);
+                    }
+                    owner.bookmarksSweepAt = 2 * marks.Count + 16;
+                }
                 // The node is kept so Dispose can unlink it without searching.
-                node = owner.ActiveBookmarks.AddFirst(new WeakReference(this));
+                node = marks.AddFirst(new WeakReference(this));
             }
 
             public AbstractListInfoSource Owner
@@ -566,5 +579,6 @@ namespace CalbeVel.InfoSources.Base
         private IList list = null;
         private int maxEntryCount = -1;
         private LinkedList<WeakReference> bookmarks = null;
+        private int bookmarksSweepAt = 16;
     }
 }

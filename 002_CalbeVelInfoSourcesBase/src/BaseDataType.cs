@@ -65,6 +65,13 @@ namespace CalbeVel.InfoSources.Base
 		{
 			this.format = format;
 		}
+		/// <summary>
+		/// Reads back what GetObjectData wrote; derived types read their own keys after it.
+		/// </summary>
+		protected BaseDataType(SerializationInfo info, StreamingContext context)
+		{
+			this.format = info.GetString("Format");
+		}
 		#endregion
 		#region Properties
 		public string Format

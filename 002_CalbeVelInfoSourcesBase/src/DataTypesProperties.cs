@@ -45,6 +45,13 @@ namespace CalbeVel.InfoSources.Base
             maximum = max;
         }
 
+        protected IntDataType(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            minimum = info.GetInt32("Minimum");
+            maximum = info.GetInt32("Maximum");
+        }
+
         #endregion
         #region Public Properties
 
@@ -127,6 +134,11 @@ namespace CalbeVel.InfoSources.Base
             : base(fmt)
         {
         }
+
+        protected BoolDataType(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
         #region Overrides
 
         internal override Type Kind
@@ -159,6 +171,13 @@ namespace CalbeVel.InfoSources.Base
         {
             minimum = min;
             maximum = max;
+        }
+
+        protected FloatDataType(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            minimum = info.GetDouble("Minimum");
+            maximum = info.GetDouble("Maximum");
         }
 
         /// <summary>
@@ -238,6 +257,13 @@ namespace CalbeVel.InfoSources.Base
         {
             minimum = min;
             maximum = max;
+        }
+
+        protected DateTimeDataType(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            minimum = info.GetDateTime("Minimum");
+            maximum = info.GetDateTime("Maximum");
         }
 
         /// <summary>

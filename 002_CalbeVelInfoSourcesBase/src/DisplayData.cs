@@ -57,7 +57,7 @@ namespace CalbeVel.InfoSources.Base
 			// list does not orphan it.
 			if (item.Owner == this.owner) // remove owner only if this is the owner's list
 				item.SetOwner(null);
-			if (this.byName != null)
+			if (this.byName != null && !string.IsNullOrEmpty(item.Name))
 				this.byName.Remove(item.Name);
 			return base.Remove(item);
 		}
@@ -67,7 +67,7 @@ namespace CalbeVel.InfoSources.Base
 			T item = this[index];
 			if (item.Owner == this.owner) // remove owner only if this is the owner's list
 				item.SetOwner(null);
-			if (this.byName != null)
+			if (this.byName != null && !string.IsNullOrEmpty(item.Name))
 				this.byName.Remove(item.Name);
 			base.RemoveAt(index);
 		}
@@ -90,14 +90,14 @@ namespace CalbeVel.InfoSources.Base
 		{
 			get
 			{
-				// Built on first by-name lookup when the list was made while designing; the
-				// indexer assigns, so a later duplicate name replaces an earlier one. Missing
-				// names throw KeyNotFoundException.
+				// Built on first by-name lookup when the list was made while designing; unnamed
+				// items are left out as in Add, and the indexer assigns, so a later duplicate name
+				// replaces an earlier one. Missing names throw KeyNotFoundException.
 				if (this.byName == null)
 				{
 					this.byName = new Dictionary<string, T>();
 					foreach (var v in this)
-						this.byName[v.Name] = v;
+						if (!string.IsNullOrEmpty(v.Name)) this.byName[v.Name] = v;
 				}
 				return this.byName[name];
 			}

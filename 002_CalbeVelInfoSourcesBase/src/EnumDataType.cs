@@ -28,6 +28,13 @@ namespace CalbeVel.InfoSources.Base
             traits = new TypeTraits(this);
         }
 
+        protected EnumDataType(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            type = (System.Type)info.GetValue("EnumType", typeof(System.Type));
+            traits = new TypeTraits(this);
+        }
+
         public System.Type EnumType
         {
             get { return type; }

@@ -37,9 +37,12 @@ namespace CalbeVel.InfoSources.Base
             return Image.Equals(ise.Image);
         }
 
+        /// <summary>
+        /// Built from what Equals compares, so equal entries hash alike.
+        /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Style.GetHashCode() ^ (Image == null ? 0 : Image.GetHashCode());
         }
     }
 }

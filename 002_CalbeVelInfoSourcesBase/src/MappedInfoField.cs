@@ -62,9 +62,9 @@ namespace CalbeVel.InfoSources.Base
             if (obj == null)
                 throw new ArgumentNullException("obj", "No object specified");
 
-            // GetValue splits at the first dot and recurses on the head, then resolves the tail.
-            // So "a.b.c" resolves "a", then "b.c" on that result, and so on.
-            int pos = propName.IndexOf('.');
+            // GetValue splits at the last dot and recurses on the head, then resolves the tail.
+            // So "a.b.c" resolves "a.b" (that is "a", then "b" on it), then "c" on that result.
+            int pos = propName.LastIndexOf('.');
 
             // Loop into tree while can
             if (pos != -1)
@@ -94,7 +94,7 @@ namespace CalbeVel.InfoSources.Base
             if (obj == null)
                 throw new ArgumentNullException("obj", "No object specified");
 
-            // SetValue splits at the last dot instead, reading the whole parent path with GetValue
+            // SetValue splits at the last dot too, reading the whole parent path with GetValue
             // and assigning only the final member. "a.b.c" reads "a.b" and sets "c" on it.
             int pos = propName.LastIndexOf('.');
 

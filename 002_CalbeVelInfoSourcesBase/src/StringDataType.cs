@@ -27,6 +27,12 @@ namespace CalbeVel.InfoSources.Base
 		{
             this.length = length;
 		}
+
+        protected StringDataType(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            length = info.GetInt32("Length");
+        }
 		#endregion
 
 		#region IStringDataDesc Members

@@ -6,6 +6,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using CalbeVel.Core;
 using CalbeVel.Core.Helpers;
 using CalbeVel.InfoSources.ADO;
@@ -23,6 +24,7 @@ namespace CalbeVel.Tests.Sources
 			public List<Person> Items = Fixture.Sample();
 			public override List<Person> GetList() { return Items; }
 			protected override object CreateEmptyItem() { return new Person(); }
+			public int Bookmarks { get { return ActiveBookmarks.Count; } }
 		}
 
 		[Fact]
@@ -44,6 +46,14 @@ namespace CalbeVel.Tests.Sources
 			Fixture.Field( generic, "Age", "Age", new IntDataType( "" ) );
 			IInfoSource g = generic;
 			Assert.Equal( new[] { "Bob", "Ann", "Cid" }, Fixture.Names( g, g.GetEntries( -1, null, null, new[] { "Age" }, new[] { Asc } ) ) );
+			// Entries read and dropped without Dispose leave no bookmarks behind once collected.
+			IInfoEntries all = g.GetEntriesOf();
+			for( int i = 0; i < 3000; ++i )
+			{
+				all.GetItem( i % 3 );
+				if( i % 100 == 0 ) GC.Collect();
+			}
+			Assert.True( generic.Bookmarks < 1000, generic.Bookmarks + " bookmarks" );
 
 			SingleObjectInfoSource single = new SingleObjectInfoSource();
 			single.OnGetObject += ( s, a ) => a.Object = new Person { Name = "Only" };
@@ -240,6 +250,7 @@ namespace CalbeVel.Tests.Sources
 			source.Icons.Add( new IconStackEntry { Image = new Bitmap( 24, 24 ) } );
 			using( Image img = Image.FromStream( src.GetIcon( args ).GetData() ) )
 				Assert.Equal( new Size( 16, 16 ), img.Size );
+			Assert.Single( new HashSet<IconStackEntry> { new IconStackEntry(), new IconStackEntry() } );
 			args.HSize = args.VSize = 32;
 			Assert.Throws<NotSupportedException>( () => src.GetIcon( args ) );
 		}
@@ -264,6 +275,7 @@ namespace CalbeVel.Tests.Sources
 			city.SetValue( p, "Lima" );
 			Assert.Equal( "Lima", p.Home.City );
 			Assert.Equal( "Lima", city.GetValue( p ) );
+			Assert.Equal( 4, new MappedInfoField { MappingName = "Home.City.Length" }.GetValue( p ) );
 			Assert.Throws<ArgumentException>( () => new MappedInfoField { MappingName = "Home.Nowhere" }.GetValue( p ) );
 			Assert.Throws<ArgumentNullException>( () => city.GetValue( null ) );
 		}
@@ -325,7 +337,7 @@ namespace CalbeVel.Tests.Sources
 		}
 
 		[Fact]
-		public void DataTypeParamsRoundTripThroughInstanceDescriptors()
+		public void DataTypeParamsRoundTripThroughInstanceDescriptorsAndTheFormatter()
 		{
 			BaseDataType[] types =
 			{
@@ -344,10 +356,15 @@ namespace CalbeVel.Tests.Sources
 				Assert.Contains( "Format", props );
 				InstanceDescriptor desc = (InstanceDescriptor)conv.ConvertTo( type, typeof( InstanceDescriptor ) );
 				Assert.Equal( type.GetType().GetConstructors().Max( c => c.GetParameters().Length ), desc.Arguments.Count );
-				object copy = desc.Invoke();
-				Assert.Equal( type.GetType(), copy.GetType() );
-				foreach( PropertyDescriptor p in TypeDescriptor.GetProperties( type ) )
-					Assert.Equal( p.GetValue( type ), p.GetValue( copy ) );
+				MemoryStream saved = new MemoryStream();
+				new BinaryFormatter().Serialize( saved, type );
+				saved.Position = 0;
+				foreach( object copy in new[] { desc.Invoke(), new BinaryFormatter().Deserialize( saved ) } )
+				{
+					Assert.Equal( type.GetType(), copy.GetType() );
+					foreach( PropertyDescriptor p in TypeDescriptor.GetProperties( type ) )
+						Assert.Equal( p.GetValue( type ), p.GetValue( copy ) );
+				}
 			}
 		}
 	}
