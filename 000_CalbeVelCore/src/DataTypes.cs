@@ -48,7 +48,8 @@ namespace CalbeVel.Core
 		Normal,
 		Disabled,
 		DisabledSelected,
-		AddTopLeft
+		AddTopLeft,
+		Selected
 	}
 
 	public enum CommandStereotype

@@ -59,7 +59,7 @@ namespace CalbeVel.InfoViews.Base {
 			if (disabled)
 				if (highlighted) args.Style = IconStyle.DisabledSelected; else args.Style = IconStyle.Disabled;
 			else
-				if (highlighted) args.Style = IconStyle.Disabled; else args.Style = IconStyle.Normal;
+				if (highlighted) args.Style = IconStyle.Selected; else args.Style = IconStyle.Normal;
 			var ret = command.GetIcon(args);
 			return ret;
 		}

@@ -184,7 +184,7 @@ namespace CalbeVel.InfoViews.Base {
 		public virtual bool IsReadOnly { get { return true; } }
 		public virtual bool IsSorted { get { return this.args.Sortings.Count > 0; } }
 		
-		public virtual bool IsSynchronized { get { return true; } }
+		public virtual bool IsSynchronized { get { return false; } }
 		/// <summary>
 		/// Caches the last index's record so repeated reads of the same row return the same object;
 		/// moving to another index replaces the cache without disposing the previous record.

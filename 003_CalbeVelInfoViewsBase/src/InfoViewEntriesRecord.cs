@@ -132,18 +132,20 @@ namespace CalbeVel.InfoViews.Base
         /// <returns>True if the objects are equal</returns>
         public override bool Equals(object obj)
         {
+            // A disposed record, having no entry, equals no other record.
             InfoViewEntriesRecord mt = obj as InfoViewEntriesRecord;
-            return mt != null && 
+            return mt != null && !mt.IsDisposed && !IsDisposed &&
                 mt.Origin.Equals(Origin) && mt.Owner.Equals(Owner);
         }
 
         /// <summary>
-        /// Returns the hash code for this object.
+        /// Returns the hash code for this object: the entry's, so records of the same row hash
+        /// alike.
         /// </summary>
         /// <returns>The hash code for this object.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return IsDisposed ? 0 : origin.GetHashCode();
         }
 
         #region IEditableObject Members

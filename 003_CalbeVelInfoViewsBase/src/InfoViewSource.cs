@@ -315,7 +315,7 @@ namespace CalbeVel.InfoViews.Base
 				else args.Style = IconStyle.Disabled;
 			} else
 			{
-				if (highlighted) args.Style = IconStyle.Disabled;
+				if (highlighted) args.Style = IconStyle.Selected;
 				else args.Style = IconStyle.Normal;
 			}
 			IImage res = source.GetIcon(args);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using System.IO;
 using System.ComponentModel;
@@ -65,7 +66,7 @@ namespace CalbeVel.InfoViews.Base {
 
 			XmlAttribute typeAttribute = (XmlAttribute)fieldElement.SelectSingleNode( "@Type" );
 			if( typeAttribute == null )
-				value = fieldElement.Value;
+				value = fieldElement.InnerText;
 			else {
 				TypeConverter converter = typeConverters[ typeAttribute.Value ];
 				value = converter.ConvertFromString( fieldElement.InnerText );
@@ -167,7 +168,9 @@ namespace CalbeVel.InfoViews.Base {
 		/// this element keeps any child. A node whose only content is its Key attribute is removed.
 		/// </summary>
 		private static bool RecursiveShapeElements( XmlElement root ) {
-			foreach( XmlElement childNode in root.SelectNodes( "SettingNode" ) ) {
+			// The children are listed before any is removed, as removing one would end the
+			// selection's walk.
+			foreach( XmlElement childNode in root.SelectNodes( "SettingNode" ).Cast<XmlElement>().ToList() ) {
 				if( !RecursiveShapeElements( childNode ) )
 					root.RemoveChild( childNode );
 			}
@@ -185,9 +188,8 @@ namespace CalbeVel.InfoViews.Base {
 
 		public static string DefaultCommonPath {
 			get {
-				// CodeBase is a URI string, so the directory comes back in URI form rather than as
-				// a plain file path.
-				String dataRoot = Path.GetDirectoryName( System.Reflection.Assembly.GetEntryAssembly().GetName().CodeBase );
+				// The folder of the program's own file.
+				String dataRoot = Path.GetDirectoryName( System.Reflection.Assembly.GetEntryAssembly().Location );
 				dataRoot = Path.Combine( dataRoot, "ViewSettings.xml" );
 				return dataRoot;
 			}

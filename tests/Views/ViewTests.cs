@@ -88,6 +88,32 @@ namespace CalbeVel.Tests.Views
 			Assert.True( bl.IsSorted );
 			Assert.Equal( new object[] { "Cid", "Ann", "Bob" }, Column( list, "Name" ) );
 			Assert.Equal( "Ann", Props( list )["Name"].GetValue( bl[1] ) );
+			// Records of the same rows from two enumerations are the same keys.
+			Assert.Equal( 3, new HashSet<object>( list.Cast<object>().Concat( list.Cast<object>() ) ).Count );
+		}
+
+		class StyleSource : ObjectListInfoSource, IInfoSource
+		{
+			public List<IconStyle> Styles = new List<IconStyle>();
+			IImage IInfoSource.GetIcon( IInfoSourceGetIconArgs args ) { Styles.Add( args.GetStyle() ); return null; }
+		}
+
+		class StyleCommand : InfoCommand, IInfoCommand
+		{
+			public List<IconStyle> Styles;
+			IImage IInfoCommand.GetIcon( IInfoCommandGetIconArgs args ) { Styles.Add( args.GetStyle() ); return null; }
+		}
+
+		[Fact]
+		public void HighlightedEnabledItemsAskForTheSelectedIcon()
+		{
+			StyleSource source = new StyleSource();
+			source.OnGetList += ( s, a ) => a.List = new List<Person>();
+			source.Commands.Add( new StyleCommand { Name = "c", Styles = source.Styles } );
+			RootInfoViewSource view = new RootInfoViewSource( source, TestSettings.Empty() );
+			Assert.Null( view.GetIconStream( 16, 16, false, true ) );
+			Assert.Null( view.Commands.Single().GetIconStream( 16, 16, false, true ) );
+			Assert.Equal( new[] { IconStyle.Selected, IconStyle.Selected }, source.Styles.ToArray() );
 		}
 
 		[Fact]
