@@ -14,9 +14,11 @@ namespace CalbeVel.InfoViews.WPF
 				return null;
 
 			// The stream is read as BMP only and just the first frame is used; a null stream
-			// yields null instead of an exception.
-			System.Windows.Media.Imaging.BmpBitmapDecoder bmpDec = new System.Windows.Media.Imaging.BmpBitmapDecoder(stream, System.Windows.Media.Imaging.BitmapCreateOptions.None, System.Windows.Media.Imaging.BitmapCacheOption.Default);
+			// yields null instead of an exception. The decoder reads it all at once, so the stream
+			// is closed here.
+			System.Windows.Media.Imaging.BmpBitmapDecoder bmpDec = new System.Windows.Media.Imaging.BmpBitmapDecoder(stream, System.Windows.Media.Imaging.BitmapCreateOptions.None, System.Windows.Media.Imaging.BitmapCacheOption.OnLoad);
             System.Windows.Media.Imaging.BitmapSource bitmap = bmpDec.Frames[0];
+			stream.Close();
 			return bitmap;
 		}
     }

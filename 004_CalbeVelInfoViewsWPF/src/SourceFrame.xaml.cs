@@ -69,6 +69,9 @@ namespace CalbeVel.InfoViews.WPF
 			{
 				commandsControlList.ItemsSource = null;
 
+				// The entry being dropped is released; UpdateWithNewCurrentEntry below takes the new one.
+				if (curEntry != null)
+					curEntry.Dispose();
 				curEntry = null;
 
 				dataGrid.ItemsSource = null;
