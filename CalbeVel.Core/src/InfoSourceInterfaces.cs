@@ -67,7 +67,7 @@ namespace CalbeVel.Core
 		/// <summary>
 		/// Null for a field with no data type.
 		/// </summary>
-		new IDataType GetType();
+		IDataType GetType();
 		int GetOrder();
 		int GetEditGroupOrder();
 		IInfoFieldGroup GetEditGroup();

@@ -21,7 +21,7 @@ namespace CalbeVel.InfoSources.ADO
 		public int Add(object value)
 		{
 			rows.Add((DataRow)value);
-			// A new row is appended at the end, so its index is the count after adding; with 3
+			// A new row is appended at the end, so its index is the count before adding; with 3
 			// rows before, it returns 3.
 			return rows.Count-1;
 		}
