@@ -362,7 +362,6 @@ namespace CalbeVel.InfoSources.Base
             {
                 list = null;
                 count = -1;
-                Comparison<Entry> comp = null;
 
                 count = owner.List.Count;
                 this.owner = owner;
@@ -393,13 +392,10 @@ namespace CalbeVel.InfoSources.Base
 
                     if(hasSorts)
                     {
-                        comp = delegate(Entry a, Entry b)
+                        list.Sort(delegate(Entry a, Entry b)
                         {
-                            object objA = a.Object;
-                            object objB = b.Object;
                             return sorts.Compare(a.Object, b.Object);
-                        };
-                        list.Sort(comp);
+                        });
                     }
                 }
             }

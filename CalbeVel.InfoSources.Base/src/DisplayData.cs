@@ -33,10 +33,9 @@ namespace CalbeVel.InfoSources.Base
 			item.SetOwner(this.owner);
 			if (this.byName != null)
 			{
-				var s = item.Name;
 				// Unnamed items stay in the list but cannot be found by name; a second item with
 				// the same name throws ArgumentException after it was already added and owned.
-				if (!string.IsNullOrEmpty(s)) this.byName.Add(item.Name, item);
+				if (!string.IsNullOrEmpty(item.Name)) this.byName.Add(item.Name, item);
 			}
 		}
 
@@ -46,8 +45,7 @@ namespace CalbeVel.InfoSources.Base
 			item.SetOwner(this.owner);
 			if (this.byName != null)
 			{
-				var s = item.Name;
-				if (!string.IsNullOrEmpty(s)) this.byName.Add(item.Name, item);
+				if (!string.IsNullOrEmpty(item.Name)) this.byName.Add(item.Name, item);
 			}
 		}
 
@@ -129,23 +127,23 @@ namespace CalbeVel.InfoSources.Base
 
 		public int Compare(object a, object b)
 		{
-			var aa = this.field.GetValue(a);
-			var ba = this.field.GetValue(b);
-			var aas = aa as IComparable;
+			var valueA = this.field.GetValue(a);
+			var valueB = this.field.GetValue(b);
+			var comparableA = valueA as IComparable;
 			int r;
 			// If only the second value is comparable, the comparison is made from its side and the
 			// sign is flipped back. Two non-comparable values count as equal.
-			if (aas != null)
+			if (comparableA != null)
 			{
-				r = aas.CompareTo(ba);
+				r = comparableA.CompareTo(valueB);
 				return this.Direction == ListSortDirection.Ascending ? r : -r;
 			}
 			else
 			{
-				var bas = ba as IComparable;
-				if (bas != null)
+				var comparableB = valueB as IComparable;
+				if (comparableB != null)
 				{
-					r = bas.CompareTo(aa);
+					r = comparableB.CompareTo(valueA);
 					return this.Direction == ListSortDirection.Ascending ? -r : r;
 				}
 			}

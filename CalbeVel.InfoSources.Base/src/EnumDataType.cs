@@ -86,10 +86,9 @@ namespace CalbeVel.InfoSources.Base
 
             object CalbeVel.Core.IDataTypeTraits.ReadData(System.IO.BinaryReader reader)
             {
-                string tmpObject = reader.ReadString();
                 // Parse accepts the name written by WriteData; a renamed or removed member makes
                 // it throw.
-                return System.Enum.Parse(owner.EnumType, tmpObject);
+                return System.Enum.Parse(owner.EnumType, reader.ReadString());
             }
 
             void CalbeVel.Core.IDataTypeTraits.WriteData(object data, System.IO.BinaryWriter writer)

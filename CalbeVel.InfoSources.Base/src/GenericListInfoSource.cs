@@ -61,7 +61,7 @@ namespace CalbeVel.InfoSources.Base
 			return null;
 		}
 
-		protected List<ItemType> List
+		protected new List<ItemType> List
 		{
 			get
 			{

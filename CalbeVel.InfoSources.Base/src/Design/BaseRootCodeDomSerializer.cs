@@ -60,47 +60,42 @@ namespace CalbeVel.InfoSources.Base.Design {
         /// </summary>
         class DesignerSerializationManagerProxy : IDesignerSerializationManager, IServiceProvider
         {
-            private IDesignerSerializationManager o;
-            public DesignerSerializationManagerProxy(IDesignerSerializationManager origin) { o = origin; }
+            private IDesignerSerializationManager origin;
+            public DesignerSerializationManagerProxy(IDesignerSerializationManager origin) { this.origin = origin; }
 
-            public void AddSerializationProvider(IDesignerSerializationProvider provider) { o.AddSerializationProvider(provider); }
+            public void AddSerializationProvider(IDesignerSerializationProvider provider) { origin.AddSerializationProvider(provider); }
 
-            public ContextStack Context { get { return o.Context; } }
+            public ContextStack Context { get { return origin.Context; } }
 
-            public object CreateInstance(Type type, ICollection arguments, string name, bool addToContainer) { return o.CreateInstance(type, arguments, name, addToContainer); }
+            public object CreateInstance(Type type, ICollection arguments, string name, bool addToContainer) { return origin.CreateInstance(type, arguments, name, addToContainer); }
 
-            public object GetInstance(string name) { return o.GetInstance(name); }
+            public object GetInstance(string name) { return origin.GetInstance(name); }
 
-            public string GetName(object value) { return o.GetName(value); }
+            public string GetName(object value) { return origin.GetName(value); }
 
-            public object GetSerializer(Type objectType, Type serializerType) {
-                // Serializer lookup is kept as a separate statement so the returned serializer can
-                // be examined or replaced here without touching the other members.
-                object s = o.GetSerializer(objectType, serializerType);
-                return s;
-            }
+            public object GetSerializer(Type objectType, Type serializerType) { return origin.GetSerializer(objectType, serializerType); }
 
-            public Type GetType(string typeName) { return o.GetType(typeName); }
+            public Type GetType(string typeName) { return origin.GetType(typeName); }
 
-            public PropertyDescriptorCollection Properties { get { return o.Properties; } }
+            public PropertyDescriptorCollection Properties { get { return origin.Properties; } }
 
-            public void RemoveSerializationProvider(IDesignerSerializationProvider provider) { o.RemoveSerializationProvider(provider); }
+            public void RemoveSerializationProvider(IDesignerSerializationProvider provider) { origin.RemoveSerializationProvider(provider); }
 
-            public void ReportError(object errorInformation) { o.ReportError(errorInformation); }
+            public void ReportError(object errorInformation) { origin.ReportError(errorInformation); }
 
             public event ResolveNameEventHandler ResolveName {
-                add { o.ResolveName += value; }
-                remove { o.ResolveName -= value; }
+                add { origin.ResolveName += value; }
+                remove { origin.ResolveName -= value; }
             }
 
             public event EventHandler SerializationComplete {
-                add { o.SerializationComplete += value; }
-                remove { o.SerializationComplete -= value; }
+                add { origin.SerializationComplete += value; }
+                remove { origin.SerializationComplete -= value; }
             }
 
-            public void SetName(object instance, string name) { o.SetName(instance, name); }
+            public void SetName(object instance, string name) { origin.SetName(instance, name); }
 
-            public object GetService(Type serviceType) { return o.GetService(serviceType); }
+            public object GetService(Type serviceType) { return origin.GetService(serviceType); }
         }
     }
 }

@@ -31,8 +31,7 @@ namespace CalbeVel.InfoSources.Base.Design
 
 		protected override object CreateInstance(Type itemType)
 		{
-			IconStackEntry entry = (IconStackEntry)base.CreateInstance(itemType);
-			return entry;
+			return (IconStackEntry)base.CreateInstance(itemType);
 		}
 
 		protected override string GetDisplayText(object value)

@@ -193,11 +193,11 @@ namespace CalbeVel.InfoSources.Base.Design
                 // Snapshot of everything sited in the designer's container. List items that are
                 // not sited there are left out of the view, so the view can hold fewer items than
                 // the list.
-                ArrayList list1 = new ArrayList(owner.Designer.Component.Site.Container.Components);
+                ArrayList sitedComponents = new ArrayList(owner.Designer.Component.Site.Container.Components);
 
                 foreach (T obj in list)
                 {
-                    if (list1.Contains(obj))
+                    if (sitedComponents.Contains(obj))
                         yield return obj;
 
                 }
@@ -224,8 +224,8 @@ namespace CalbeVel.InfoSources.Base.Design
                 :
                 InfoSourceOwnedListDesignerControl.IAction
             {
-                IInfoSourceDesignTimeAction z;
-                public IInfoSourceDesignTimeAction Origin { get { return z; } set { z = value; } }
+                IInfoSourceDesignTimeAction origin;
+                public IInfoSourceDesignTimeAction Origin { get { return origin; } set { origin = value; } }
                 
                 public string Caption { get { return Origin.Caption; } }
             }
@@ -233,8 +233,7 @@ namespace CalbeVel.InfoSources.Base.Design
             public void ExecuteAction(InfoSourceOwnedListDesignerControl.IAction action)
             {
                 // Assumes the action came from this handler's GetAdditionalActions.
-                AdditionalAction aa = (AdditionalAction)action;
-                aa.Origin.Execute();
+                ((AdditionalAction)action).Origin.Execute();
             }
 
             public IEnumerable<Type> GetTypesForCreation()
@@ -389,8 +388,7 @@ namespace CalbeVel.InfoSources.Base.Design
         protected bool HastActionsByTarget(InfoSourceDesignTimeActionTarget target)
         {
             // Stops at the first matching action. The call can also fill the action cache.
-            var a = GetActionsByTarget(target);
-            foreach (IInfoSourceDesignTimeAction aa in a)
+            foreach (IInfoSourceDesignTimeAction action in GetActionsByTarget(target))
             {
                 return true;
             }
@@ -406,23 +404,23 @@ namespace CalbeVel.InfoSources.Base.Design
             if (additionalActions == null)
             {
                 additionalActions = new List<IInfoSourceDesignTimeAction>();
-                var a = this.InfoSource.GetType().GetCustomAttributes(
+                var attributes = this.InfoSource.GetType().GetCustomAttributes(
                     typeof(InfoSourceDesignTimeExtensionAttribute), true);
-                foreach (InfoSourceDesignTimeExtensionAttribute ea in a)
+                foreach (InfoSourceDesignTimeExtensionAttribute attribute in attributes)
                 {
-                    IInfoSourceDesignTimeExtension e = ea.CreateExtension();
-                    e.Designer = this.Designer;
-                    foreach (IInfoSourceDesignTimeAction a2 in e.Actions)
+                    IInfoSourceDesignTimeExtension extension = attribute.CreateExtension();
+                    extension.Designer = this.Designer;
+                    foreach (IInfoSourceDesignTimeAction action in extension.Actions)
                     {
-                        additionalActions.Add(a2);
+                        additionalActions.Add(action);
                     }
                 }
             }
-            foreach (IInfoSourceDesignTimeAction a in additionalActions)
+            foreach (IInfoSourceDesignTimeAction action in additionalActions)
             {
-                if (a.Target!=target)
+                if (action.Target!=target)
                     continue;
-                yield return a;
+                yield return action;
             }
             yield break;
         }

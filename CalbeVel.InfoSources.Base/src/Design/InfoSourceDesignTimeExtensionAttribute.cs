@@ -31,9 +31,7 @@ namespace CalbeVel.InfoSources.Base.Design
         {
             // The named type must implement IInfoSourceDesignTimeExtension and have a public
             // parameterless constructor.
-            IInfoSourceDesignTimeExtension extension =
-                (IInfoSourceDesignTimeExtension)Activator.CreateInstance(assemblyName, typeName).Unwrap();
-            return extension;
+            return (IInfoSourceDesignTimeExtension)Activator.CreateInstance(assemblyName, typeName).Unwrap();
         }
     }
 }

@@ -156,8 +156,7 @@ namespace CalbeVel.InfoSources.Base.Design
         {
             for (int i = 0; i < lvItems.Items.Count; i++)
             {
-                IInfoSourceOwnedObject addedFil = (IInfoSourceOwnedObject)lvItems.Items[i].Tag;
-                if (addedFil == item)
+                if (lvItems.Items[i].Tag == item)
                     return i;
             }
 
