@@ -219,8 +219,7 @@ namespace CalbeVel.InfoViews.Base
 
             if (handler != null)
             {
-                var e = new PropertyChangedEventArgs(prop.Name);
-                handler(this, e);
+                handler(this, new PropertyChangedEventArgs(prop.Name));
             }
 
             // Only children that currently inherit the property are notified, recursively.
@@ -271,14 +270,12 @@ namespace CalbeVel.InfoViews.Base
 
         protected static void RegisterProp<T>(string name, T defValue)
         {
-            var prop = new SettingPropertyDescriptor(name, typeof (T), defValue);
-            properties.Add(prop);
+            properties.Add(new SettingPropertyDescriptor(name, typeof (T), defValue));
         }
 
         protected static void RegisterEnumProp<T>(string name, T defValue)
         {
-            var prop = new EnumSettingPropertyDescriptor(name, typeof(T), defValue);
-            properties.Add(prop);
+            properties.Add(new EnumSettingPropertyDescriptor(name, typeof(T), defValue));
         }
 
         #endregion

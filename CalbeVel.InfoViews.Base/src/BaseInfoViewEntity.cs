@@ -51,21 +51,19 @@ namespace CalbeVel.InfoViews.Base
         {
             // The handler is copied to a local so that an unsubscribe on another thread between
             // the null test and the call cannot leave it null.
-            PropertyChangingEventHandler e = this.propertyChanging;
-            if (e != null)
+            PropertyChangingEventHandler handler = this.propertyChanging;
+            if (handler != null)
             {
-                PropertyChangingEventArgs args = new PropertyChangingEventArgs(propertyName);
-                e(this, args);
+                handler(this, new PropertyChangingEventArgs(propertyName));
             }
         }
 
         protected void FirePropertyChanged(string propertyName)
         {
-            PropertyChangedEventHandler e = this.propertyChanged;
-            if (e != null)
+            PropertyChangedEventHandler handler = this.propertyChanged;
+            if (handler != null)
             {
-                PropertyChangedEventArgs args = new PropertyChangedEventArgs(propertyName);
-                e(this, args);
+                handler(this, new PropertyChangedEventArgs(propertyName));
             }
         }
 

@@ -60,8 +60,7 @@ namespace CalbeVel.InfoViews.Base {
 				if (highlighted) args.Style = IconStyle.DisabledSelected; else args.Style = IconStyle.Disabled;
 			else
 				if (highlighted) args.Style = IconStyle.Selected; else args.Style = IconStyle.Normal;
-			var ret = command.GetIcon(args);
-			return ret;
+			return command.GetIcon(args);
 		}
 
 		/// <summary>
@@ -74,8 +73,7 @@ namespace CalbeVel.InfoViews.Base {
 		/// <returns>La secuencia de bytes</returns>
 		public System.IO.Stream GetIconStream(int hSize, int vSize, bool disabled, bool highlighted) {
 			// The owner's root parent turns the icon into bytes.
-			var ret = Owner.RootParent.ExtractIImage(GetIImage(hSize, vSize, disabled, highlighted));
-			return ret;
+			return Owner.RootParent.ExtractIImage(GetIImage(hSize, vSize, disabled, highlighted));
 		}
 		/// <summary>
 		/// Argumentos que puede aportar la aplicación para la ejecución de un comando

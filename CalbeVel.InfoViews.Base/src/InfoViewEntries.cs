@@ -64,8 +64,7 @@ namespace CalbeVel.InfoViews.Base {
 			if( handler != null ) {
 				// Always Reset with no index, so bound controls reload everything rather than
 				// track single rows.
-				ListChangedEventArgs args = new ListChangedEventArgs( ListChangedType.Reset, null );
-				handler( this, args );
+				handler( this, new ListChangedEventArgs( ListChangedType.Reset, null ) );
 			}
 		}
 

@@ -17,7 +17,7 @@ namespace CalbeVel.InfoViews.Base
         private IInfoEntry origin;
 
         /// <summary>
-        /// text original entry
+        /// the original entry
         /// </summary>
         public IInfoEntry Origin { get { return origin; } }
 
@@ -76,19 +76,19 @@ namespace CalbeVel.InfoViews.Base
         {
             var val = GetFieldValue(field);
 
-            var tf = field.ReferencedDisplayField;
+            var displayField = field.ReferencedDisplayField;
             
-            if (tf != null)
+            if (displayField != null)
             {
-                var rt = field.ReferencedField;
-                if (rt != null)
+                var referencedField = field.ReferencedField;
+                if (referencedField != null)
                 {
                     // Only the first matching entry is used. If nothing matches, the raw value is
                     // returned unchanged. The lookup calls GetDisplayFieldValue on the matched
                     // entry, so a chain of references resolves to its final display value.
-                    foreach (var te in rt.Owner.FindEntries(rt, val, 1))
+                    foreach (var referencedRecord in referencedField.Owner.FindEntries(referencedField, val, 1))
                     {
-                        val = te.GetDisplayFieldValue(tf);
+                        val = referencedRecord.GetDisplayFieldValue(displayField);
                         break;
                     }
                 }
@@ -133,9 +133,9 @@ namespace CalbeVel.InfoViews.Base
         public override bool Equals(object obj)
         {
             // A disposed record, having no entry, equals no other record.
-            InfoViewEntriesRecord mt = obj as InfoViewEntriesRecord;
-            return mt != null && !mt.IsDisposed && !IsDisposed &&
-                mt.Origin.Equals(Origin) && mt.Owner.Equals(Owner);
+            InfoViewEntriesRecord other = obj as InfoViewEntriesRecord;
+            return other != null && !other.IsDisposed && !IsDisposed &&
+                other.Origin.Equals(Origin) && other.Owner.Equals(Owner);
         }
 
         /// <summary>
@@ -197,8 +197,7 @@ namespace CalbeVel.InfoViews.Base
                     List<InfoViewField> props = new List<InfoViewField>(pendingUpdates.Keys);
                     pendingUpdates.Clear();
                     foreach (InfoViewField vf in props) {
-                        var pargs = new PropertyChangedEventArgs(vf.Name);
-                        evh.Invoke(this, pargs);
+                        evh.Invoke(this, new PropertyChangedEventArgs(vf.Name));
                     }
                 }
             }
@@ -347,8 +346,7 @@ namespace CalbeVel.InfoViews.Base
                     (PropertyChangedEventHandler)events[EVENT_PROPERTYCHANGED];
             if (evh != null)
             {
-                PropertyChangedEventArgs pargs = new PropertyChangedEventArgs(name);
-                evh.Invoke(this, pargs);
+                evh.Invoke(this, new PropertyChangedEventArgs(name));
             }
         }
 

@@ -87,7 +87,7 @@ namespace CalbeVel.InfoViews.Base
 			fields = new List<InfoViewField>();
 			var groups = new Dictionary<string, InfoViewFieldGroup>();
 			int maxOrder = -1;
-			bool needsOTO = false;
+			bool needsRenumbering = false;
 			foreach (IInfoField f in source.GetFields())
 			{
 				InfoViewField vf = new InfoViewField(this, f);
@@ -111,8 +111,8 @@ namespace CalbeVel.InfoViews.Base
 				int insIndex;
 				for (insIndex = 0; insIndex < fields.Count; insIndex++)
 				{
-					int oinsIndex = fields[insIndex].Order;
-					if (oinsIndex == forder) needsOTO = true;
+					int existingOrder = fields[insIndex].Order;
+					if (existingOrder == forder) needsRenumbering = true;
 					else if (fields[insIndex].Order > forder) { break; }
 				}
 				fields.Insert(insIndex, vf);
@@ -120,13 +120,12 @@ namespace CalbeVel.InfoViews.Base
 			// Orders are renumbered 0..n-1 in sorted order when any Order repeats or the largest
 			// is not below the count. For example, Orders 0, 5, 2 sort to 0, 2, 5 and become 0, 1,
 			// 2.
-			if (needsOTO || maxOrder >= (fields.Count))
+			if (needsRenumbering || maxOrder >= (fields.Count))
 				for (int i = 0; i < fields.Count; i++)
 					fields[i].Order = i;
 			editGroups = new List<InfoViewFieldGroup>();
 			editGroups.AddRange(groups.Values);
-			Comparison<InfoViewFieldGroup> comparison = (x, y) => { return x.Order - y.Order; };
-			editGroups.Sort(comparison);
+			editGroups.Sort((x, y) => { return x.Order - y.Order; });
         }
 
 		List<InfoViewSource> sources = null;
@@ -167,8 +166,7 @@ namespace CalbeVel.InfoViews.Base
 					commands = new List<InfoViewCommand>();
 					foreach (IInfoCommand c in source.GetCommands())
 						commands.Add(new InfoViewCommand(this, c));
-					Comparison<InfoViewCommand> ivcomparison = (x, y) => { return x.Order - y.Order; };
-					commands.Sort(ivcomparison);
+					commands.Sort((x, y) => { return x.Order - y.Order; });
 				}
 				return commands;
 			}
@@ -228,10 +226,7 @@ namespace CalbeVel.InfoViews.Base
 			args.Filters.Add(new InfoSourceGetEntriesArgs.FieldFilter() {FieldName = field.Name, Value = value}); 
 			using(IEnumerator<IInfoEntry> entries = GetNewEntries(args).GetEnumerator())
 				while (entries.MoveNext()) 
-				{
-					IInfoEntry current = entries.Current;
-					yield return new InfoViewEntriesRecord(current, this);
-				}
+					yield return new InfoViewEntriesRecord(entries.Current, this);
 		}
 
 		public InfoViewEntry GetFirstEntry()
@@ -255,8 +250,7 @@ namespace CalbeVel.InfoViews.Base
 			Debug.Assert(!entry.IsDisposed && entry.Owner == this);
 			Stream result = source.GetData(entry.Origin, new string[] { field.Name });
 			FieldDataUnpacker unp = new FieldDataUnpacker(field.Type);
-			object obj = unp.UnpackFirst(result);
-			return obj;
+			return unp.UnpackFirst(result);
 		}
 
 		internal virtual void SetFieldValues(InfoViewEntriesRecord entry, Dictionary<InfoViewField, object> fieldUpdates)
@@ -299,8 +293,7 @@ namespace CalbeVel.InfoViews.Base
 			else
 			{
 				// Anything that is not an InfoViewEntriesRecord throws InvalidCastException.
-				InfoViewEntriesRecord iive = (InfoViewEntriesRecord)bindingListEntry;
-				return new InfoViewEntry(this, iive);
+				return new InfoViewEntry(this, (InfoViewEntriesRecord)bindingListEntry);
 			}
 		}
 
@@ -318,14 +311,12 @@ namespace CalbeVel.InfoViews.Base
 				if (highlighted) args.Style = IconStyle.Selected;
 				else args.Style = IconStyle.Normal;
 			}
-			IImage res = source.GetIcon(args);
-			return res;
+			return source.GetIcon(args);
 		}
 
 		public Stream GetIconStream(int hSize, int vSize, bool disabled, bool highlighted)
 		{
-			Stream res = RootParent.ExtractIImage(GetIImage(hSize, vSize, disabled, highlighted));
-			return res;
+			return RootParent.ExtractIImage(GetIImage(hSize, vSize, disabled, highlighted));
 		}
 
 		PropertyDescriptorCollection itemProperties = null;
@@ -362,13 +353,13 @@ namespace CalbeVel.InfoViews.Base
 
 		public  void ExecuteListDoubleClick(InfoViewCommand.ExecutionArgs args)
 		{
-			string ldc = source.GetListDoubleClickCommandName();
+			string commandName = source.GetListDoubleClickCommandName();
 			// An empty or null name means the list has no double-click command. A name with no
 			// matching command throws instead.
-			if (string.IsNullOrEmpty(ldc)) return;
-			InfoViewCommand ivc = CommandByName(ldc);
-			if (ivc == null) throw new ArgumentException(string.Format("Unknown command name: '{0}'", ldc));
-			ivc.Execute(args);
+			if (string.IsNullOrEmpty(commandName)) return;
+			InfoViewCommand command = CommandByName(commandName);
+			if (command == null) throw new ArgumentException(string.Format("Unknown command name: '{0}'", commandName));
+			command.Execute(args);
 		}
 
 		#endregion

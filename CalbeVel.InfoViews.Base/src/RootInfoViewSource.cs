@@ -59,10 +59,9 @@ namespace CalbeVel.InfoViews.Base {
 		}
 
 		public void ExecAsyncCall( IExecutionControl exec, bool waitForFinish ) {
-			AsyncCallMethod method = delegate() {
+			ExecAsyncCall( delegate() {
 				exec.Execute();
-			};
-			ExecAsyncCall( method, waitForFinish, exec );
+			}, waitForFinish, exec );
 		}
 
 		/// <summary>
