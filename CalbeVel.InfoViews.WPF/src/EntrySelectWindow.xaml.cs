@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using System.Windows.Controls;
 using CalbeVel.InfoViews.Base;
 
 namespace CalbeVel.InfoViews.WPF

@@ -131,13 +131,13 @@ namespace CalbeVel.InfoViews.WPF
 		/// </summary>
 		private void enumComboBox_Loaded(object sender, RoutedEventArgs e)
 		{
-			ComboBox followup = (ComboBox)sender;
-			Binding b = new Binding("Value");
-			b.Source=followup.DataContext;
-			b.Converter=enumConverter;
-			b.ConverterParameter=followup.DataContext;
-			b.Mode=BindingMode.TwoWay;
-			BindingOperations.SetBinding(followup, ComboBox.TextProperty, b);
+			ComboBox comboBox = (ComboBox)sender;
+			Binding binding = new Binding("Value");
+			binding.Source=comboBox.DataContext;
+			binding.Converter=enumConverter;
+			binding.ConverterParameter=comboBox.DataContext;
+			binding.Mode=BindingMode.TwoWay;
+			BindingOperations.SetBinding(comboBox, ComboBox.TextProperty, binding);
 		}
 		#endregion
 
@@ -173,14 +173,14 @@ namespace CalbeVel.InfoViews.WPF
 		private void btnSelectReference_Click(object sender, RoutedEventArgs e)
 		{
 			InfoViewEntryField field = (InfoViewEntryField)((Control)sender).DataContext;
-			EntrySelectWindow ws = new EntrySelectWindow();
-			ws.Owner = Application.Current.MainWindow;
+			EntrySelectWindow selectWindow = new EntrySelectWindow();
+			selectWindow.Owner = Application.Current.MainWindow;
 			// Only reference fields reach here; the selector picks this template only when
 			// ReferencedField is set.
 			System.Diagnostics.Debug.Assert(field.ReferencedField!=null);
-			if (ws.Execute(field.ReferencedField.Owner))
+			if (selectWindow.Execute(field.ReferencedField.Owner))
 			{
-				InfoViewEntry selected = ws.SelectedEntry;
+				InfoViewEntry selected = selectWindow.SelectedEntry;
 				// Confirming with no row selected clears the reference.
 				if (selected==null)
 					field.Value = null;

@@ -140,10 +140,10 @@ namespace CalbeVel.InfoViews.WPF
 			var i = 0;
 			// Expects one flag per command, in the order of Commands. An extra flag makes the
 			// indexer throw.
-			foreach (var en in this.DataContext.CheckCommandsEnabled(entry))
+			foreach (var enabled in this.DataContext.CheckCommandsEnabled(entry))
 			{	
 				var command = (InfoViewCommand)commandsControlList.Items[i++];
-				command.IsEnabled = en;
+				command.IsEnabled = enabled;
 			}
 		}
 
@@ -191,7 +191,7 @@ namespace CalbeVel.InfoViews.WPF
 		{
 			var parent = this.DataContext.GetWPFSettings().AppGlobals.MainWindow;
 			// Progress display stays suppressed until the modal dialog returns.
-			using(var supp = parent.SuppressProgress())
+			using(parent.SuppressProgress())
 			{
 				var dlg = new EntryEditWindow(args.Entry);
 				dlg.Owner = parent;
@@ -203,7 +203,7 @@ namespace CalbeVel.InfoViews.WPF
 		{
 			var parent = this.DataContext.GetWPFSettings().AppGlobals.MainWindow;
 
-			using (var supp = parent.SuppressProgress())
+			using (parent.SuppressProgress())
 			{
 				var dlg = new EntryEditWindow(args.Entry);
 				dlg.Owner = parent;

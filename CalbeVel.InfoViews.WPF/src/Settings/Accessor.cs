@@ -58,20 +58,17 @@ namespace CalbeVel.InfoViews.WPF.Settings
         
         protected static void RegisterColorProp(string name, System.Windows.Media.Color defValue)
         {
-            ColorSettingPropertyDescriptor d = new ColorSettingPropertyDescriptor(name, defValue);
-            properties.Add(d);
+            properties.Add(new ColorSettingPropertyDescriptor(name, defValue));
         }
 
         protected static void RegisterGridLengthProp(string name, double defValue)
         {
-            GridLengthSettingPropertyDescriptor d = new GridLengthSettingPropertyDescriptor(name, new GridLength(defValue) );
-            properties.Add(d);
+            properties.Add(new GridLengthSettingPropertyDescriptor(name, new GridLength(defValue) ));
         }
 
         protected static void RegisterDataGridLengthProp(string name, System.Windows.Controls.DataGridLength defValue)
         {
-            DataGridLengthSettingPropertyDescriptor d = new DataGridLengthSettingPropertyDescriptor(name, defValue);
-            properties.Add(d);
+            properties.Add(new DataGridLengthSettingPropertyDescriptor(name, defValue));
         }
     }
 

@@ -41,8 +41,8 @@ namespace CalbeVel.InfoViews.WPF.Settings {
         private void cmdResetAll_OnExecute(object sender, InfoCommandExecArgs args) {
             // The current item must be a BaseInfoViewEntity whose VisualSettings is an Accessor.
             // Anything else makes the cast throw.
-            Accessor v = (Accessor)(((BaseInfoViewEntity)args.CurrentItem).VisualSettings);
-            v.ResetAll();
+            Accessor settings = (Accessor)(((BaseInfoViewEntity)args.CurrentItem).VisualSettings);
+            settings.ResetAll();
             // Refresh so the editors show the reset values.
             BeginRefresh();
         }

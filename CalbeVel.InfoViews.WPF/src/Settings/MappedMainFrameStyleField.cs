@@ -30,11 +30,11 @@ namespace CalbeVel.InfoViews.WPF.Settings
                     Value = DEFAULT_STYLE_VALUE 
                 }
             );
-            Type ofType = typeof(MainFrameStyle);
-            foreach (object item in Enum.GetValues(ofType))
+            Type styleType = typeof(MainFrameStyle);
+            foreach (object item in Enum.GetValues(styleType))
             {
                 var itemString = item.ToString();
-                var fi = ofType.GetField(itemString);
+                var fi = styleType.GetField(itemString);
                 // A member without a DescriptionAttribute shows its own name as its title.
                 var attributes = (DescriptionAttribute[])
                     fi.GetCustomAttributes(typeof(DescriptionAttribute), false);
@@ -107,20 +107,20 @@ namespace CalbeVel.InfoViews.WPF.Settings
 
         public override object GetValue(object obj)
         {
-            var theme = (MainFrameStyle?)base.GetValue(obj);
+            var style = (MainFrameStyle?)base.GetValue(obj);
             // No style set maps to DEFAULT_STYLE_VALUE, the value of the default list item.
-            if (theme == null) return DEFAULT_STYLE_VALUE;
-            else return theme.ToString();
+            if (style == null) return DEFAULT_STYLE_VALUE;
+            else return style.ToString();
         }
 
         public override void SetValue(object obj, object value)
         {
-            string newTheme = (string)value;
+            string styleName = (string)value;
             object mainFrameStyle = null;
             // Null or the default value stores no style. Any other string must be a member name,
             // or Enum.Parse throws.
-            if (newTheme != null && newTheme != DEFAULT_STYLE_VALUE)
-                mainFrameStyle = Enum.Parse(typeof(MainFrameStyle), newTheme);
+            if (styleName != null && styleName != DEFAULT_STYLE_VALUE)
+                mainFrameStyle = Enum.Parse(typeof(MainFrameStyle), styleName);
             base.SetValue(obj, mainFrameStyle);
         }
 

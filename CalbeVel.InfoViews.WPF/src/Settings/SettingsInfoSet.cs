@@ -101,10 +101,10 @@ namespace CalbeVel.InfoViews.WPF.Settings
 			{
 				// One settings page per top-level source, in the same order; deeper sources get
 				// none.
-				InfoSourceSettingsInfoSource d = new InfoSourceSettingsInfoSource();
-				d.ViewSource = vs;
+				InfoSourceSettingsInfoSource page = new InfoSourceSettingsInfoSource();
+				page.ViewSource = vs;
 				
-				this.pagesDummyInfoSource.NestedSources.Add( d);
+				this.pagesDummyInfoSource.NestedSources.Add( page);
 			}
 		}
 		#region Component Designer generated code
